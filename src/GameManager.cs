@@ -205,6 +205,7 @@ public class GameManager : MonoBehaviour
 
         MainManager.Instance.SetMovieWatching();
         refreshMovieButtons();
+        StartCoroutine(process_RefreshMovieButtons());
     }
 
     #region Google Section

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnemyCtrl : MonoBehaviour
+{
+    public EnemyState ES;
+}
