@@ -289,11 +289,8 @@ namespace UnityEngine
 
         public class LocalUser
         {
-            public bool authenticated { get; internal set; }
-
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
                 Console.WriteLine("signed in to the leaderboard");
                 callback(true);
             }
@@ -382,7 +379,6 @@ namespace UnityEngine
             QuitRequested = false;
             Time.time = 0;
             PlayerPrefs.DeleteAll();
-            Social.localUser.authenticated = false;
             Social.scores.Clear();
             FB.IsLoggedIn = false;
             Advertisement.Result = ShowResult.Finished;
