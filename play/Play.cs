@@ -47,7 +47,7 @@ public static class Play
         }
         var before = Look();
         int frames = 1;
-        try
+        Engine.Guard(() =>
         {
             switch (words[0])
             {
@@ -73,11 +73,7 @@ public static class Play
                     Find("GameManager").SendMessage(words[0], words.Length > 1 ? int.Parse(words[1]) : null);
                     break;
             }
-        }
-        catch (Exception e)
-        {
-            Console.WriteLine(e.GetType().Name + ": " + e.Message);
-        }
+        });
         var scene = GameManager.Instance;
         for (int i = 0; i < frames; i++)
         {

@@ -411,7 +411,7 @@ namespace UnityEngine
         }
 
         // As Unity's console does, an error in one script is printed and the frame goes on.
-        static void Guard(Action action)
+        public static void Guard(Action action)
         {
             try
             {
