@@ -79,6 +79,8 @@ public class GameManager : MonoBehaviour
 
     bool _BestScore_Renewal_SawOnce;
 
+    Coroutine magnetGetEffectExit;
+
     public UILabel Final_PooScore;
 
     float poo_Gage;
@@ -577,7 +579,7 @@ public class GameManager : MonoBehaviour
     #region 캐릭터변경부
     public void Change1()
     {
-        Player1.transform.position = Player2.transform.position;
+        Player1.transform.position = (Player3.activeSelf ? Player3 : Player2).transform.position;
         Player1.SetActive(true);
         Player2.SetActive(false);
         Player3.SetActive(false);
@@ -603,7 +605,7 @@ public class GameManager : MonoBehaviour
     {
         SoundPlay_Efx(2);
 
-        Player2.transform.position = Player1.transform.position;
+        Player2.transform.position = (Player3.activeSelf ? Player3 : Player1).transform.position;
         Player2.SetActive(true);
         Player1.SetActive(false);
         Player3.SetActive(false);
@@ -626,8 +628,7 @@ public class GameManager : MonoBehaviour
     public void Change3()
     {
 
-        // Moves Player1, not Player3, so the fever form appears where it was last left.
-        Player1.transform.position = Player3.transform.position;
+        Player3.transform.position = (Player2.activeSelf ? Player2 : Player1).transform.position;
         Player3.SetActive(true);
         Player1.SetActive(false);
         Player2.SetActive(false);
@@ -780,9 +781,12 @@ public class GameManager : MonoBehaviour
             {
                 MagnetGetEffect.SetActive(false);
             }
-            // Each pickup starts its own 10-second timer, so an earlier timer can hide the effect
-            // from a later pickup early.
-            StartCoroutine(MagnetGet_Effect_Exit());
+            // A later pickup restarts the 10-second timer.
+            if (magnetGetEffectExit != null)
+            {
+                StopCoroutine(magnetGetEffectExit);
+            }
+            magnetGetEffectExit = StartCoroutine(MagnetGet_Effect_Exit());
         }
     }
 

@@ -98,10 +98,21 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public void StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
-            Engine.Resume(new Engine.Routine { owner = this, body = routine });
+            var coroutine = new Engine.Routine { owner = this, body = routine };
+            Engine.Resume(coroutine);
+            return coroutine;
         }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            Engine.routines.Remove((Engine.Routine)routine);
+        }
+    }
+
+    public class Coroutine
+    {
     }
 
     public class Transform : Component
@@ -319,9 +330,9 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> destroyed = new List<GameObject>();
         internal static string levelToLoad;
-        static readonly List<Routine> routines = new List<Routine>();
+        internal static readonly List<Routine> routines = new List<Routine>();
 
-        internal class Routine
+        internal class Routine : Coroutine
         {
             public MonoBehaviour owner;
             public IEnumerator body;
