@@ -519,10 +519,9 @@ public class GameManager : MonoBehaviour
             button.isEnabled = ready;
         }
 
-        // Despite the names, sec holds the whole minutes and min the leftover seconds, which fits
-        // the minutes-then-seconds format; 125 shows " 2:05".
-        int sec = (int)left / 60;
-        int min = (int)left % 60;
+        // Minutes, then seconds: 125 shows " 2:05".
+        int min = left / 60;
+        int sec = left % 60;
 
         foreach (var timeLabel in MovieTimers)
         {
@@ -535,7 +534,7 @@ public class GameManager : MonoBehaviour
                 timeLabel.gameObject.SetActive(true);
                 if (timeLabel.gameObject.activeInHierarchy)
                 {
-                    timeLabel.text = string.Format("{0,2}:{1:D2}", sec, min);
+                    timeLabel.text = string.Format("{0,2}:{1:D2}", min, sec);
                 }
             }
         }
