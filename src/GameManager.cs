@@ -686,7 +686,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator Fever_End_Invincible_Time(float duration)
     {
-        yield return new WaitForSeconds(2);
+        yield return new WaitForSeconds(duration);
         PlayerManager.Invincible = false;
     }
 
