@@ -944,7 +944,7 @@ public class GameManager : MonoBehaviour
             Player2.GetComponent<Animator>().SetBool("Death", true);
 
             Block_Manager.GetComponent<Block_Loop>().enabled = false;
-            PlayerManager.GetComponent<Player_Ctrl>().enabled = false;
+            PlayerManager.enabled = false;
 
             Sky.GetComponent<Animator>().enabled = false;
             PlayerSets[playerSetIdx].PooEffet.SetActive(false);
